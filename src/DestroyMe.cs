@@ -25,7 +25,7 @@ public class DestroyMe : MonoBehaviour {
 	
 	public void countDown (float _time) {
 		timeout = _time;
-		destroy();
+		Invoke("destroy", timeout);
 	}
 	
 	public void destroy () {

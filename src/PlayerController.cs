@@ -54,11 +54,12 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Clears only the outcome flags; the timer fill is not refilled here.
+	/// Clears the outcome flags and refills the timer, so each level has the full timeout.
 	/// </summary>
 	public void reset () {
 		reached=false;
 		failed=false;
+		timeoutImage.fillAmount=1;
 	}
 	void endGame () {
 		print("end game");
