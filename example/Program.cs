@@ -165,10 +165,10 @@ public static class Program {
 
 		PathMaker road = make("road", Vector3.zero).AddComponent<PathMaker>();
 		road.path = new Path{ size = 0.5f };
-		for(int x=-12;x<=12;x+=12){
+		for(int x=-9;x<=9;x+=9){
 			make("node", new Vector3(x, 0, 0), road.transform).AddComponent<PathNode>();
 		}
-		CarMaker maker = make("carMaker", new Vector3(-12, 0, 0)).AddComponent<CarMaker>();
+		CarMaker maker = make("carMaker", new Vector3(-9, 0, 0)).AddComponent<CarMaker>();
 		maker.cars = new[]{car};
 		maker.path = road;
 		maker.dest = road.transform.GetChild(2);
