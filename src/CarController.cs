@@ -94,8 +94,9 @@ public class CarController : MonoBehaviour {
 				setDestPos(next);
 			}
 		}
-		// Moves speed units per FixedUpdate, not scaled by time.
-		transform.position += velocity * speed;
+		// Moves speed units per FixedUpdate, not scaled by time, and stops on the node rather than
+		// passing it.
+		transform.position += velocity * Mathf.Min(speed, Vector3.Distance(transform.position, dest));
 		transform.LookAt(dest);
 	}
 	void OnDrawGizmos () {

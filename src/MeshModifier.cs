@@ -34,7 +34,8 @@ public class MeshModifier : MonoBehaviour {
 			time += Time.fixedDeltaTime*speed;
 			// Mesh.vertices returns a copy, so it must be assigned back to take effect.
 			Vector3[] verts = mesh.vertices;
-			Vector3 center = centerT.position;
+			// The vertices are local, so the centre is taken into the mesh's space.
+			Vector3 center = transform.InverseTransformPoint(centerT.position);
 			for(int i=0;i<verts.Length;i++){
 				float dist = getDist(verts[i], center);
 				if(dist < radius){

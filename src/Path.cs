@@ -58,12 +58,12 @@ public class Path {
 	}
 	/// <summary>
 	/// Bounce flips at the last node, and at loopNode when coming back, so the return leg turns
-	/// there instead of at index 0.
+	/// there instead of at index 0. Without a loopNode it turns at index 0.
 	/// </summary>
 	int getDir(int _index){
 		lastDir = dir;
 		if(type == PathType.Bounce){
-			if(isLastNode(_index) || isLoopNodeOnReturn(_index)){
+			if(isLastNode(_index) || isLoopNodeOnReturn(_index) || (_index == 0 && dir < 0)){
 				dir = -dir;
 			}
 		}

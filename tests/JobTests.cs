@@ -301,6 +301,7 @@ public class JobTests {
 	public void waterWavesNearItsCentreAndSpaceRestartsTheWave () {
 		game();
 		MeshModifier water = UnityEngine.Object.FindObjectOfType<MeshModifier>();
+		water.transform.position = new Vector3(20, 0, 0);
 		Engine.Run(0.5f);
 		Vector3[] verts = water.GetComponent<MeshFilter>().mesh.vertices;
 		Assert.Contains(verts, v => v.y != 0);

@@ -39,6 +39,13 @@ public class RuleTests {
 		Assert.False(car.activeSelf);
 		Engine.Run(10);
 		Assert.Equal(0, cars.count);
+		// Two units a step on a 9-unit leg never lands within 0.1 of a node.
+		maker.maxCount = 2;
+		cars.cached.ForEach(c => c.GetComponent<CarController>().speed = 2);
+		maker.makeCar();
+		Assert.Equal(1, cars.count);
+		Engine.Run(1);
+		Assert.Equal(0, cars.count);
 	}
 
 	[Fact]

@@ -79,6 +79,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Sin(float f) => (float)Math.Sin(f);
+		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);

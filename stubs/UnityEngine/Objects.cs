@@ -204,6 +204,10 @@ namespace UnityEngine {
 			p?.children.Add(this);
 			Engine.sync(gameObject);
 		}
+		public Vector3 InverseTransformPoint(Vector3 point) {
+			Vector3 local = new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w) * (point - pos);
+			return new Vector3(local.x / localScale.x, local.y / localScale.y, local.z / localScale.z);
+		}
 		public void LookAt(Transform target) => LookAt(target.position);
 		public void LookAt(Vector3 point) => rotation = Quaternion.LookRotation(point - pos);
 
