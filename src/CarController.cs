@@ -36,8 +36,7 @@ public class CarController : MonoBehaviour {
 	/// distance moved per physics step.
 	/// </summary>
 	public void setDest (Vector3 _spawn, Vector3 _dest) {
-		Vector3 pos = transform.position;
-		_dest.y = pos.y;
+		_dest.y = transform.position.y;
 		dest = _dest;
 		transform.position = _spawn;
 		velocity = (_dest - _spawn).normalized;

@@ -58,9 +58,7 @@ public class MeshModifier : MonoBehaviour {
 	/// Horizontal distance only; height is ignored.
 	/// </summary>
 	float getDist (Vector3 v1, Vector3 v2) {
-		Vector2 v21 = new Vector2(v1.x, v1.z);
-		Vector2 v22 = new Vector2(v2.x, v2.z);
-		return Vector2.Distance(v21,v22);
+		return Vector2.Distance(new Vector2(v1.x, v1.z), new Vector2(v2.x, v2.z));
 	}
 	void OnDrawGizmos () {
 		Gizmos.DrawWireSphere(centerT.position, time);

@@ -84,7 +84,6 @@ public class Path {
 		else{
 			_index = Mathf.Clamp(_index,0,nodes.Length-1);
 		}
-		Vector3 pos = nodes[_index].pos;
-		return pos;
+		return nodes[_index].pos;
 	}
 }

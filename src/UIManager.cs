@@ -234,8 +234,7 @@ public class UIManager : MonoBehaviour {
     MenuStat parseEnum(string _stat)
     {
         // Enum.Parse throws on a name that is not in MenuStat, and the match is case-sensitive.
-        MenuStat menuStat = (MenuStat)(int)Enum.Parse(typeof(MenuStat), _stat);
-        return menuStat;
+        return (MenuStat)Enum.Parse(typeof(MenuStat), _stat);
     }
 
     public void playShakeAnim(Animator _anim)
