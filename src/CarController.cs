@@ -21,8 +21,8 @@ public class CarController : MonoBehaviour {
 	/// Path is a class, so this resets the one instance held by the PathMaker. Every car given the
 	/// same maker shares its dir and bookkeeping.
 	/// </summary>
-	public void setPath(PathMaker _path){
-		this.path = _path.path;
+	public void setPath(PathMaker _pathMaker){
+		path = _pathMaker.path;
 		path.dir=1;
 		pathNodeIndex = 0;
 		path.lastIndex=0;

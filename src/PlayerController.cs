@@ -85,9 +85,9 @@ public class PlayerController : MonoBehaviour {
 				if(hitinfo.collider!=null){
 					// The tap marker sits 0.2 above the hit point. The attractor is placed only if
 					// the marker pool had a free copy.
-					GameObject txt = PoolManager.Fetch(touchFx, hitinfo.point+new Vector3(0,0.2f,0), Quaternion.identity);
-					if(txt != null){
-						txt.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
+					GameObject marker = PoolManager.Fetch(touchFx, hitinfo.point+new Vector3(0,0.2f,0), Quaternion.identity);
+					if(marker != null){
+						marker.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
 						PoolManager.Fetch(playerDist, hitinfo.point, Quaternion.identity);
 					}
 				}
